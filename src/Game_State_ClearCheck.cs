@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// 2D用にクリア判定してる
+/// </summary>
+public class Game_State_ClearCheck : State<GameController>
+{
+	// 関数
+	/// <summary>
+	/// 開始
+	/// </summary>
+	public override void OnEnter()
+	{
+
+	}
+
+	/// <summary>
+	/// 終了
+	/// </summary>
+	public override void OnExit()
+	{
+	}
+
+	/// <summary>
+	/// 実行処理
+	/// </summary>
+	void Update()
+	{
+	}
+};

@@ -1,0 +1,59 @@
+namespace Message
+{
+	// Const enum by message ID
+	public enum Common_msg
+	{
+		GAMESTART,
+		STAGECLEAR,
+		RECOMMENDAPP,
+		HOWTO_TITLE,
+		MENU,
+		RETRY,
+		STAGESELECT,
+		TO_TITLE,
+		RANKING_RANK,
+		RANKING_TOPRANK,
+		RANKING_WEEKLY,
+		BUTTONRANKING_REQ_TEXT,
+		UI_RANKPOINT,
+		RANKING_USER_NAME_ERROR_TITLE,
+		RANKING_USER_NAME_ERROR_MESSAGE,
+		RANKING_USER_NAME_ERROR_BUTTONCAPTION,
+		RANKING_NETWORK_ERROR_TITLE,
+		RANKING_NETWORK_ERROR_MESSAGE,
+		RANKING,
+		BEST_SCORE,
+		RANK,
+		PEOPLE,
+		NAME,
+		BUTTON_OK,
+		BUTTON_CANCEL,
+		REGISTER_RANKING_CAPTION,
+		REGISTER_RANKING_INPUT_NAME,
+		REGISTER_RANKING_DESCRIPTION_1,
+		REGISTER_RANKING_DESCRIPTION_2,
+		ALERT_RANKING_NAME,
+		REGISTER_RANKING_INPUT_NAME_LANDSCAPE,
+		REGISTER_RANKING_DESCRIPTION_1_LANDSCAPE,
+		ALERT_RANKING_NAME_LANDSCAPE,
+		RANKING_OUT_OF_RANK,
+		WEBVIEW_BACK,
+		SNS_BUTTON,
+		PRIVACY_POLICY,
+		/// <summary>
+		/// Appended after the ranking texts, so all earlier IDs keep their numbers.
+		/// </summary>
+		LINE_FEED,
+		SHOGO,
+		INIT,
+		ACHIEVEMENT_TITLE,
+		ACHIEVEMENT_BUTTONCAPTION,
+		ACHIEVEMENT_MESSAGE,
+		ACHIEVEMENT_MESSAGE_IOS,
+		/// <summary>
+		/// MAX_NUM counts the entries and must stay last; members take implicit values from zero,
+		/// so inserting or reordering shifts every later ID and breaks any table indexed by them.
+		/// </summary>
+		MAX_NUM
+	};
+}

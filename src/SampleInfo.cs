@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class SampleInfo : MonoBehaviour {
+	/// <summary>
+	/// Unity may call OnGUI several times per frame, so the layout and the button check rerun each
+	/// time and the URL opens only on the frame the click is reported.
+	/// </summary>
+	void OnGUI () {
+		GUILayout.Label("iTween can spin, shake, punch, move, handle audio, fade color and transparency \nand much more with each task needing only one line of code.");
+		GUILayout.BeginHorizontal();
+		GUILayout.Label("iTween works with C#, JavaScript and Boo. For full documentation and examples visit:");
+		if(GUILayout.Button("http://itween.pixelplacement.com")){
+			Application.OpenURL("http://itween.pixelplacement.com");
+		}
+		// Must pair with BeginHorizontal; an unmatched group raises a GUILayout error.
+		GUILayout.EndHorizontal();
+	}
+}
