@@ -1,0 +1,60 @@
+// Stand-in for the game's Android Java plug-ins (services: sign-in, analytics, ads, store review,
+// sharing), which are not rebuilt: the classes AndroidJavaClass names, registered with the host.
+// Each records the calls it gets; the AndroidJavaClass stand-in already prints them.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class AndroidStandIns
+{
+	//! Registers both Java classes; sign-in state and recorded calls start afresh.
+	public static void Register()
+	{
+		GooglePlusNative.Reset();
+		NativeCommon.Calls.Clear();
+		Host.RegisterJava("jp.brarovik.services.social.GooglePlusNative", new GooglePlusNative());
+		Host.RegisterJava("jp.brarovik.services.common.NativeCommon", new NativeCommon());
+	}
+
+	internal static void Record(List<string> calls, string method, object[] args)
+	{
+		calls.Add(method + "(" + (args == null ? "" : string.Join(", ", args)) + ")");
+	}
+}
+
+//! jp.brarovik.services.social.GooglePlusNative: Google Play sign-in and achievements.
+public class GooglePlusNative : IJavaClass
+{
+	//! Set by a test to make login() answer OnSignInFailed.
+	public static bool SignInFails;
+	public static bool SignedIn;
+	public static List<string> Calls = new List<string>();
+
+	internal static void Reset() { SignedIn = false; Calls.Clear(); }
+
+	public object CallStatic(string method, object[] args)
+	{
+		AndroidStandIns.Record(Calls, method, args);
+		switch (method)
+		{
+			case "login":
+				// The answer reaches the game on a later frame, as from the phone's service.
+				SignedIn = !SignInFails;
+				Host.UnitySendMessage("GooglePlayGameService", SignedIn ? "OnSignInSucceeded" : "OnSignInFailed", "");
+				return null;
+			case "isSignedIn": return SignedIn;
+			default: return null;
+		}
+	}
+}
+
+//! jp.brarovik.services.common.NativeCommon: analytics, ads, review, kill commit and sharing.
+public class NativeCommon : IJavaClass
+{
+	public static List<string> Calls = new List<string>();
+
+	public object CallStatic(string method, object[] args)
+	{
+		AndroidStandIns.Record(Calls, method, args);
+		return null;
+	}
+}
