@@ -9,6 +9,9 @@ public static class Player
 {
 	public const string Usage = "usage: down X Y | move X Y | up | key NAME | wait S | background | foreground | quit";
 
+	//! Where the data files are copied next to the program.
+	public static string DataDir { get { return Path.Combine( AppContext.BaseDirectory, "Data" ); } }
+
 	static RankingServer s_Server;
 	static bool s_Quit;
 
@@ -17,6 +20,9 @@ public static class Player
 	{
 		Host.Reset();
 		s_Quit = false;
+		// The game's statics start as in a new process.
+		GameController.Pause = false;
+		GameController.GameCount = 0;
 		Host.PlayerPrefsPath = prefsPath;
 		if( apiUrl == null )
 		{
@@ -97,7 +103,7 @@ public static class Player
 			else { Console.Error.WriteLine( "usage: player [--prefs PATH] [--fresh] [--api-url URL]" ); return 2; }
 		}
 		if( fresh && File.Exists( prefs ) ) File.Delete( prefs );
-		Boot( prefs, api, Path.Combine( AppContext.BaseDirectory, "Data" ) );
+		Boot( prefs, api, DataDir );
 		string line;
 		while( ( line = Console.ReadLine() ) != null )
 		{
