@@ -34,6 +34,8 @@ public static class GameScene
 		first.CopyTo( layers, 0 );
 		for( int i = 0; i < 15; i++ ) layers[ 5 + i ] = "Piece" + i.ToString( "D2" );
 		Host.SetLayers( layers );
+		// Layer collision matrix: the tray (GameUIFront) shares world space with the game but never touches it.
+		for( int i = 0; i < layers.Length; i++ ) if( layers[ i ] != "GameUIFront" ) Physics.IgnoreLayerCollision( LayerMask.NameToLayer( "GameUIFront" ), 8 + i );
 		Host.Gravity = new Vector3( 0f, -980f, 0f );
 
 		// "Game" stays inactive while it is put together, so every Awake sees the whole scene.
@@ -55,6 +57,8 @@ public static class GameScene
 		game.SetActive( true );
 
 		AndroidStandIns.Register();
+		// The scene's sign-in service: redoes a remembered sign-in at start.
+		new GameObject( "GooglePlayGameService" ).AddComponent<GooglePlayGameService>();
 		SceneUI.Build( dataDir );
 	}
 

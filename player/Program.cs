@@ -23,6 +23,8 @@ public static class Player
 		// The game's statics start as in a new process.
 		GameController.Pause = false;
 		GameController.GameCount = 0;
+		GameController.RankingFlag = false;
+		App.Ranking.IsSendSuccess = false;
 		Host.PlayerPrefsPath = prefsPath;
 		if( apiUrl == null )
 		{

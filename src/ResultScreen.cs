@@ -75,6 +75,9 @@ public class ResultScreen : EX2D_GUIController
 		m_ClassLabel.text	= className;
 		m_NewLabel.text		= isNew ? "NEW!" : string.Empty;
 
+		// このリザルトではまだ送信していない (前回の成功でローカルハイスコアを消さない)
+		App.Ranking.IsSendSuccess	= false;
+
 		ShowRanking( new string[ 0 ], string.Empty );
 		Open();
 	}

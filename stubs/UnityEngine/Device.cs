@@ -149,7 +149,7 @@ public static class GUILayout
 	}
 }
 
-//! Java side is whatever Host.RegisterJava registered for the class name; every call prints `android: CLASS.method(args)`.
+//! Java side is whatever Host.RegisterJava registered for the class name; every call prints `android: CLASS.method(args)` (line breaks as \n).
 public class AndroidJavaClass : IDisposable
 {
 	string m_Class;
@@ -163,8 +163,8 @@ public class AndroidJavaClass : IDisposable
 	object Invoke(string m, object[] args)
 	{
 		args = args ?? new object[0];
-		Host.Print("android: " + m_Class + "." + m + "(" + string.Join(", ", args.Select(a => a == null ? "null" : a is bool b ? (b ? "true" : "false")
-			: Convert.ToString(a, CultureInfo.InvariantCulture))) + ")");
+		Host.Print("android: " + m_Class + "." + m + "(" + Host.Esc(string.Join(", ", args.Select(a => a == null ? "null" : a is bool b ? (b ? "true" : "false")
+			: Convert.ToString(a, CultureInfo.InvariantCulture)))) + ")");
 		IJavaClass j;
 		return Host.s_Java.TryGetValue(m_Class, out j) ? j.CallStatic(m, args) : null;
 	}

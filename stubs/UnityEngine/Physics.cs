@@ -102,8 +102,12 @@ public static class Physics
 	public const int DefaultRaycastLayers = -5;
 	const float E = 0.01f, Touch = 0.5f;
 	static HashSet<(int, int)> s_Pairs = new();
+	static readonly bool[,] s_Ign = new bool[32, 32];
+	//! Project setting (layer collision matrix): ignored layer pairs take no part in contacts or blocking.
+	public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { s_Ign[layer1, layer2] = s_Ign[layer2, layer1] = ignore; }
+	static bool Ign(Collider a, Collider b) => s_Ign[a.m_Go.layer, b.m_Go.layer];
 
-	internal static void Reset() { gravity = new Vector3(0, -9.81f, 0); sleepVelocity = sleepAngularVelocity = 0.14f; s_Pairs.Clear(); }
+	internal static void Reset() { gravity = new Vector3(0, -9.81f, 0); sleepVelocity = sleepAngularVelocity = 0.14f; s_Pairs.Clear(); Array.Clear(s_Ign); }
 	static List<Collider> Colliders() => Host.s_Objects.Where(g => g.Live).SelectMany(g => g.m_Comps).OfType<Collider>().Where(c => c.m_Enabled && !c.m_Dead).ToList();
 
 	public static bool Raycast(Ray ray, out RaycastHit hit, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
@@ -150,7 +154,7 @@ public static class Physics
 		foreach (var rb in bodies.OrderBy(r => own[r].Count > 0 ? Compound(own[r].Select(i => bnd[i])).min.y : 0).ThenBy(r => r.m_Id).ToList())
 		{
 			var mine = own[rb];
-			var blk = idx.Where(i => !cols[i].isTrigger && body[i] != (object)rb && (body[i] == null || body[i].Dynamic || body[i].isKinematic)).Select(i => bnd[i]).ToList();
+			var blk = idx.Where(i => !cols[i].isTrigger && body[i] != (object)rb && mine.Any(m => !Ign(cols[m], cols[i])) && (body[i] == null || body[i].Dynamic || body[i].isKinematic)).Select(i => bnd[i]).ToList();
 			if (rb.m_Sleep)
 			{
 				if (mine.Count == 0) continue;
@@ -196,7 +200,7 @@ public static class Physics
 			for (int j = i + 1; j < n; j++)
 			{
 				Collider a = cols[i], b = cols[j];
-				if (body[i] == (object)body[j] || !bnd[i].Over(bnd[j], Touch)) continue;
+				if (body[i] == (object)body[j] || Ign(a, b) || !bnd[i].Over(bnd[j], Touch)) continue;
 				bool trig = a.isTrigger || b.isTrigger;
 				var key = (Math.Min(a.m_Id, b.m_Id), Math.Max(a.m_Id, b.m_Id));
 				string m = (trig ? "OnTrigger" : "OnCollision") + (s_Pairs.Contains(key) ? "Stay" : "Enter");
