@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): Time, Screen, Input/Touch (fed by Host), PlayerPrefs (file at Host.PlayerPrefsPath), Application, Debug, GUILayout, AndroidJavaClass.
+// Stand-in for Unity (UnityEngine): Time, Screen, Input (fed by Host), PlayerPrefs (file at Host.PlayerPrefsPath), Application, GUILayout, AndroidJavaClass.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,10 +13,8 @@ public static class Time
 	static float s_Scale = 1;
 	public static float timeScale { get => s_Scale; set => s_Scale = Math.Max(0, value); }
 	public static float deltaTime => s_Delta;
-	public static float fixedDeltaTime = 1 / 60f;
 	public static float time => s_Time;
 	public static float realtimeSinceStartup => s_Real;
-	public static int frameCount => Host.Frame;
 }
 
 public static class Screen
@@ -26,43 +24,29 @@ public static class Screen
 	public static int height => s_H;
 }
 
-public struct Touch
-{
-	public int fingerId;
-	public Vector2 position, deltaPosition;
-	public TouchPhase phase;
-}
-
 //! One touch (also seen as mouse button 0) and keys; each queued Host event takes effect on its own frame.
 public static class Input
 {
 	internal static Queue<Action> s_Events = new();
-	static bool s_Held, s_Down, s_Up, s_Moved;
-	static Vector3 s_Pos, s_Prev;
-	static HashSet<KeyCode> s_Keys = new(), s_KDown = new(), s_KUp = new();
-	internal static void Reset() { s_Events.Clear(); s_Held = false; EndFrame(); s_Keys.Clear(); s_Pos = s_Prev = Vector3.zero; }
-	internal static void EndFrame() { s_Down = s_Up = s_Moved = false; s_KDown.Clear(); s_KUp.Clear(); s_Prev = s_Pos; }
+	static bool s_Held, s_Down, s_Up;
+	static Vector3 s_Pos;
+	static HashSet<KeyCode> s_KDown = new(), s_KUp = new();
+	internal static void Reset() { s_Events.Clear(); s_Held = false; EndFrame(); s_Pos = Vector3.zero; }
+	internal static void EndFrame() { s_Down = s_Up = false; s_KDown.Clear(); s_KUp.Clear(); }
 	internal static void Touch(int kind, float x, float y)
 	{
 		if (kind == 2) { if (s_Held) s_Up = true; s_Held = false; return; }
 		s_Pos = new Vector3(x, y, 0);
-		if (kind == 0) { s_Held = s_Down = true; s_Prev = s_Pos; } else s_Moved = true;
+		if (kind == 0) s_Held = s_Down = true;
 	}
 	internal static void Key(KeyCode k, bool down)
 	{
-		if (down) { s_Keys.Add(k); s_KDown.Add(k); } else { s_Keys.Remove(k); s_KUp.Add(k); }
+		if (down) s_KDown.Add(k); else s_KUp.Add(k);
 	}
 	public static Vector3 mousePosition => s_Pos;
 	public static bool GetMouseButton(int b) => b == 0 && s_Held;
 	public static bool GetMouseButtonDown(int b) => b == 0 && s_Down;
 	public static bool GetMouseButtonUp(int b) => b == 0 && s_Up;
-	public static int touchCount => s_Held || s_Up ? 1 : 0;
-	public static Touch GetTouch(int i)
-	{
-		return new Touch { position = s_Pos, deltaPosition = s_Pos - s_Prev,
-			phase = s_Down ? TouchPhase.Began : s_Up ? TouchPhase.Ended : s_Moved ? TouchPhase.Moved : TouchPhase.Stationary };
-	}
-	public static bool GetKey(KeyCode k) => s_Keys.Contains(k);
 	public static bool GetKeyDown(KeyCode k) => s_KDown.Contains(k);
 	public static bool GetKeyUp(KeyCode k) => s_KUp.Contains(k);
 }
@@ -100,14 +84,7 @@ public static class PlayerPrefs
 		return b.ToString();
 	}
 	public static int GetInt(string k, int d = 0) { object v; return D.TryGetValue(k, out v) && v is int i ? i : d; }
-	public static float GetFloat(string k, float d = 0) { object v; return D.TryGetValue(k, out v) && v is float f ? f : d; }
-	public static string GetString(string k, string d = "") { object v; return D.TryGetValue(k, out v) && v is string s ? s : d; }
 	public static void SetInt(string k, int v) { D[k] = v; }
-	public static void SetFloat(string k, float v) { D[k] = v; }
-	public static void SetString(string k, string v) { D[k] = v ?? ""; }
-	public static bool HasKey(string k) => D.ContainsKey(k);
-	public static void DeleteKey(string k) { D.Remove(k); }
-	public static void DeleteAll() { D.Clear(); }
 	public static void Save()
 	{
 		File.WriteAllLines(Host.PlayerPrefsPath, D.Select(kv => Esc(kv.Key) + "\t" + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t"
@@ -120,12 +97,6 @@ public static class Application
 	public static void OpenURL(string url) { Host.Print("url: " + url); }
 }
 
-public static class Debug
-{
-	public static void Log(object m, Object context = null) { Host.Print("log: " + m); }
-	public static void LogWarning(object m, Object context = null) { Host.Print("log: " + m); }
-	public static void LogError(object m, Object context = null) { Host.Print("log: " + m); }
-}
 
 
 //! Draws nothing: prints `gui: label "..."` / `gui: button "..."` for items that were not drawn on the previous OnGUI pass.

@@ -10,7 +10,6 @@ public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePosition
 
 public sealed class PhysicMaterial : Object
 {
-	public float dynamicFriction = 0.6f, staticFriction = 0.6f;
 	public PhysicMaterial() { }
 	public PhysicMaterial(string name) { m_Name = name; }
 }

@@ -63,7 +63,6 @@ public sealed class Transform : Component, IEnumerable
 		if (wasActive != m_Go.activeInHierarchy || scene) Host.Sync(m_Go);
 	}
 	public Transform root => m_Parent == null ? this : m_Parent.root;
-	public int childCount => m_Children.Count;
 	//! Path of child names, "A/B" (inactive children are found too, as in Unity).
 	public Transform Find(string path)
 	{
