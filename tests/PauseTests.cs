@@ -10,13 +10,6 @@ public class PauseTests
 
 	static bool Placed( ExAnimalBase a ) { return a != null && a.m_State != ExAnimalBase.STATE.ICON_STACK; }
 
-	//! Drops a piece off the tree: the game ends and the result screen opens.
-	static void GameOver()
-	{
-		TestGame.Drop( 0, 420, 380 );
-		Assert.True( TestGame.WaitFor( () => TestGame.State == S.RESULT ) && TestGame.WaitFor( () => App.UI.ResultScreen.IsOpen ), "no result" );
-	}
-
 	[Fact]
 	public void PauseStopsTimeAndResumeGoesBack()
 	{
@@ -66,11 +59,7 @@ public class PauseTests
 		TestGame.StartGame();
 		string[] first = Kinds();
 		// Retry from stage 2.
-		for( int n = 0; n < 12 && GameController.StageClearCount == 0; n++ )
-		{
-			if( TestGame.State == S.PLAYING_IDLE ) TestGame.Drop( TestGame.Tray()[ 0 ].GetStackIndex(), 240, 380 );
-			TestGame.WaitFor( () => GameController.StageClearCount > 0, 0.7f );
-		}
+		TestGame.DropToCountdown();
 		Assert.True( TestGame.WaitFor( () => TestGame.State == S.PLAYING_IDLE ) && GameController.StageClearCount == 1 );
 		Assert.NotEqual( first, Kinds() );
 		TestGame.Tap( 440, 760 );
@@ -86,7 +75,7 @@ public class PauseTests
 		Assert.Equal( 1f, Time.timeScale );
 
 		// From the result screen.
-		GameOver();
+		TestGame.GameOver();
 		TestGame.Tap( 130, 340 );
 		Assert.True( TestGame.WaitFor( () => TestGame.State == S.PLAYING_IDLE ) );
 		Assert.Equal( first, Kinds() );
@@ -111,7 +100,7 @@ public class PauseTests
 		TestGame.StartGame();
 
 		// From the result screen.
-		GameOver();
+		TestGame.GameOver();
 		TestGame.Tap( 350, 340 );
 		Assert.True( TestGame.WaitFor( () => App.UI.TitleScreen.IsOpen && !App.UI.IsFading ) );
 		Assert.Equal( S.WAIT, TestGame.State );

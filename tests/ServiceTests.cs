@@ -9,14 +9,6 @@ public class ServiceTests
 	const string Url = "http://127.0.0.1/app";
 	static CustomSaveData.SaveField Data { get { return CustomSaveData.save_field; } }
 
-	//! Loses the next piece off the tree and waits for the result screen.
-	static void Die()
-	{
-		TestGame.Drop( TestGame.Tray()[ 0 ].GetStackIndex(), 420, 380 );
-		Assert.True( TestGame.WaitFor( () => TestGame.State == GameController.STATE.RESULT ) );
-		TestGame.Run( "wait 1" );
-	}
-
 	static void Retry()
 	{
 		TestGame.Tap( 130, 340 );
@@ -40,7 +32,7 @@ public class ServiceTests
 			N + "shareGooglePlus(" + game + Url + ")", N + "shareFacebook(Animal Tower, " + Url + ", " + game + ")" }, Shares( mark ) );
 
 		TestGame.Tap( 240, 550 );
-		Die();
+		TestGame.GameOver();
 		mark = Host.Log.Count;
 		foreach( float[] p in new[] { new[] { 130f, 170 }, new[] { 350f, 170 }, new[] { 130f, 100 }, new[] { 350f, 100 } } ) TestGame.Tap( p[ 0 ], p[ 1 ] );
 		string result = "I stacked 0 stage and earned the rank Seedling! ";
@@ -56,7 +48,7 @@ public class ServiceTests
 			TestGame.Boot( apiUrl: server.Url );
 			Data.highScore = Data.localHighScore = 3;
 			TestGame.StartGame();
-			Die();
+			TestGame.GameOver();
 			TestGame.Tap( 130, 270 );
 			Assert.Contains( "text: \"1 player 3 stages\" at (240, 570)", Host.Log );
 			Assert.Contains( "text: \"Best 3 stages\" at (240, 410)", Host.Log );
@@ -66,13 +58,9 @@ public class ServiceTests
 			Assert.Equal( 0, Data.localHighScore );
 
 			// The next result, not sent, keeps its own local high score.
-			while( GameController.Instance.StageScore() == 0 && TestGame.Tray().Length > 0 )
-			{
-				if( TestGame.State == GameController.STATE.PLAYING_IDLE ) TestGame.Drop( TestGame.Tray()[ 0 ].GetStackIndex(), 240, 380 );
-				TestGame.Run( "wait 0.7" );
-			}
+			TestGame.DropToCountdown();
 			Assert.True( TestGame.WaitFor( () => TestGame.State == GameController.STATE.PLAYING_IDLE ) );
-			Die();
+			TestGame.GameOver();
 			TestGame.Tap( 350, 340 );
 			Assert.True( TestGame.WaitFor( () => TestGame.State == GameController.STATE.WAIT ) );
 			TestGame.Run( "quit" );
@@ -90,7 +78,7 @@ public class ServiceTests
 		TestGame.Boot( apiUrl: down.Url );
 		Data.highScore = Data.localHighScore = 3;
 		TestGame.StartGame();
-		Die();
+		TestGame.GameOver();
 		TestGame.Tap( 130, 270 );
 		Assert.Contains( "text: \"Network Error\" at (240, 570)", Host.Log );
 		Assert.DoesNotContain( Host.Log, l => l.Contains( "Best" ) );
@@ -106,7 +94,7 @@ public class ServiceTests
 		TestGame.Boot();
 		Data.resultCount = 9;
 		TestGame.StartGame();
-		Die();
+		TestGame.GameOver();
 		// Signed out: the result's unlock does not reach the service.
 		Assert.Equal( new[] { "isSignedIn()" }, GooglePlusNative.Calls );
 		TestGame.Tap( 350, 270 );
@@ -115,9 +103,9 @@ public class ServiceTests
 
 		// Signed in: every unlock is sent, only the first is tracked.
 		Retry();
-		Die();
+		TestGame.GameOver();
 		Retry();
-		Die();
+		TestGame.GameOver();
 		Assert.Equal( 2, GooglePlusNative.Calls.Count( c => c == "unlockAchievement(ACHIEVEMENT_ID_PLAY_COUNT_10)" ) );
 		Assert.Single( Host.Log, N + "trackPageView(/Achieve/ACHIEVEMENT_ID_PLAY_COUNT_10)" );
 
@@ -145,7 +133,7 @@ public class ServiceTests
 			Assert.Empty( GooglePlusNative.Calls );
 
 			TestGame.StartGame();
-			Die();
+			TestGame.GameOver();
 			TestGame.Tap( 350, 270 );
 			Assert.Equal( new[] { "isSignedIn()", "login()" }, GooglePlusNative.Calls );
 			Assert.Equal( 0, GpLogined );
@@ -158,7 +146,7 @@ public class ServiceTests
 	{
 		TestGame.Boot();
 		TestGame.StartGame();
-		Die();
+		TestGame.GameOver();
 		TestGame.Tap( 130, 270 );
 		int mark = Host.Log.Count;
 		TestGame.Run( "background", "foreground" );

@@ -7,19 +7,6 @@ public class StageClearTests
 {
 	static GameController Game { get { return GameController.Instance; } }
 
-	//! Drops tray pieces onto the stack until a resting piece touches the clear line.
-	static void DropToCountdown()
-	{
-		for( int n = 0; n < 12 && TestGame.State != GameController.STATE.CLEAR_COUNTDOWN; n++ )
-		{
-			if( TestGame.State == GameController.STATE.PLAYING_IDLE && TestGame.Tray().Length > 0 )
-				TestGame.Drop( TestGame.Tray()[ 0 ].GetStackIndex(), 240, 380 );
-			TestGame.WaitFor( () => TestGame.State == GameController.STATE.CLEAR_COUNTDOWN, 0.7f );
-		}
-		Assert.Equal( GameController.STATE.CLEAR_COUNTDOWN, TestGame.State );
-		Host.Step();
-	}
-
 	static void SignIn()
 	{
 		Singleton<GooglePlayGameService>.GetInstance().Login();
@@ -38,7 +25,8 @@ public class StageClearTests
 		TestGame.StartGame();
 		SignIn();
 		CustomSaveData.save_field.totalHighScore = 9;
-		DropToCountdown();
+		TestGame.DropToCountdown();
+		Host.Step();
 		int mark = Host.Log.Count, animals = Game.GetAnimalList().Count, start = Host.Frame;
 		Assert.NotNull( GameObject.Find( "Game/GameUIFront/Count3 (rank_01)" ) );
 
@@ -77,7 +65,8 @@ public class StageClearTests
 		for( int stage = 0; stage < Game.CharaList.Param.Length; stage++ )
 		{
 			Assert.Equal( stage, GameController.StageClearCount );
-			DropToCountdown();
+			TestGame.DropToCountdown();
+			Host.Step();
 			Assert.True( TestGame.WaitFor( () => TestGame.State == GameController.STATE.STAGE_CLEAR, 6f ) );
 			TestGame.WaitFor( () => TestGame.State != GameController.STATE.STAGE_CLEAR, 3.1f );
 			TestGame.WaitFor( () => TestGame.State == GameController.STATE.PLAYING_IDLE || TestGame.State == GameController.STATE.RESULT, 5f );
@@ -96,7 +85,8 @@ public class StageClearTests
 	{
 		TestGame.Boot();
 		TestGame.StartGame();
-		DropToCountdown();
+		TestGame.DropToCountdown();
+		Host.Step();
 		int mark = Host.Log.Count, animals = Game.GetAnimalList().Count;
 		TestGame.Run( "wait 1" );
 		Game.GetNowStage().transform.FindChild( "ClearLine" ).localPosition += Vector3.up * 400;

@@ -52,6 +52,24 @@ public static class TestGame
 		Assert.True( WaitFor( () => State == GameController.STATE.PLAYING_IDLE ), "game did not start" );
 	}
 
+	//! Drops tray pieces onto the stack until one rests on the clear line (CLEAR_COUNTDOWN).
+	public static void DropToCountdown()
+	{
+		for( int n = 0; n < 12 && State != GameController.STATE.CLEAR_COUNTDOWN; n++ )
+		{
+			if( State == GameController.STATE.PLAYING_IDLE && Tray().Length > 0 ) Drop( Tray()[ 0 ].GetStackIndex(), 240, 380 );
+			WaitFor( () => State == GameController.STATE.CLEAR_COUNTDOWN, 0.7f );
+		}
+		Assert.Equal( GameController.STATE.CLEAR_COUNTDOWN, State );
+	}
+
+	//! Loses the next piece off the tree: the game ends and the result screen opens.
+	public static void GameOver()
+	{
+		Drop( Tray()[ 0 ].GetStackIndex(), 420, 380 );
+		Assert.True( WaitFor( () => State == GameController.STATE.RESULT ) && WaitFor( () => App.UI.ResultScreen.IsOpen ), "no result" );
+	}
+
 	//! The animals waiting in the tray.
 	public static ExAnimalBase[] Tray()
 	{
