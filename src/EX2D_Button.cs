@@ -3,15 +3,14 @@ using UnityEngine;
 //!
 //! タッチボタン
 //!
-//! OnButtonTouched is raised when a touch goes down over the button, OnButtonPressed when that touch
-//! is released over it. The button answers only while its screen (the nearest EX2D_GUIController
-//! above it) is the front screen and no fade runs. The hit test is a ray from m_Camera (the UI
-//! camera when not set) through the touch point against the button's own collider.
+//! OnButtonPressed is raised when a touch that went down over the button is released over it. The
+//! button answers only while its screen (the nearest EX2D_GUIController above it) is the front
+//! screen and no fade runs. The hit test is a ray from m_Camera (the UI camera when not set) through
+//! the touch point against the button's own collider.
 //!
 [RequireComponent(typeof(BoxCollider))]
 public class EX2D_Button : MonoBehaviour
 {
-	public OnButtonTouchedDelegate	OnButtonTouched;	//!< タッチされた
 	public OnButtonPressedDelegate	OnButtonPressed;	//!< 押された (タッチした上で離された)
 
 	[SerializeField]
@@ -44,11 +43,6 @@ public class EX2D_Button : MonoBehaviour
 		if( Input.GetMouseButtonDown( 0 ) )
 		{
 			m_Touching	= IsHit();
-
-			if( m_Touching && OnButtonTouched != null )
-			{
-				OnButtonTouched( this );
-			}
 		}
 		else if( Input.GetMouseButtonUp( 0 ) && m_Touching )
 		{

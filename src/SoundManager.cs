@@ -26,7 +26,6 @@ public class SoundManager : Singleton<SoundManager>
 		public float		FadeLeft;		//!< フェードアウトの残り時間
 		public float		FadeVolume;		//!< フェード開始時の音量
 		public string		NextName;		//!< フェードアウト後に再生する BGM
-		public float		NextVolume;
 
 		public bool IsPlaying( string name )
 		{
@@ -80,7 +79,7 @@ public class SoundManager : Singleton<SoundManager>
 
 				if( !string.IsNullOrEmpty( next ) )
 				{
-					Play( ch, next, ch.NextVolume, 0.0f, true );
+					Play( ch, next, 1.0f, 0.0f, true );
 				}
 			}
 		}
@@ -226,10 +225,6 @@ public class SoundManager : Singleton<SoundManager>
 		{
 			FadeOut( ch, fadeTime );
 		}
-		else if( ch.NextName == name )
-		{
-			ch.NextName	= null;
-		}
 	}
 
 	//!
@@ -252,7 +247,6 @@ public class SoundManager : Singleton<SoundManager>
 
 		FadeOut( ch, time );
 		ch.NextName		= name;
-		ch.NextVolume	= 1.0f;
 	}
 
 	//! name のサウンドが鳴っているか

@@ -38,7 +38,7 @@ public class StateManager<TState, TOwner> where TOwner : MonoBehaviour
 	//! ステート変更
 	//!
 	//! 追加されていない番号へ変更すると、番号だけ記録して現在のステートは無しになる。
-	//! OnExit / OnEnter の中から Change が呼ばれた場合は後の変更が優先される。
+	//! OnEnter の中から Change が呼ばれた場合は後の変更が優先される。
 	//!
 	public void Change( TState no )
 	{
@@ -47,7 +47,6 @@ public class StateManager<TState, TOwner> where TOwner : MonoBehaviour
 
 		m_States.TryGetValue( no, out next );
 
-		// 先に切り替えておき、OnExit 中の再変更で二重に OnExit されないようにする
 		m_Current			= null;
 		m_CurrentNo			= no;
 
@@ -55,12 +54,6 @@ public class StateManager<TState, TOwner> where TOwner : MonoBehaviour
 		{
 			prev.enabled	= false;
 			prev.OnExit();
-
-			// OnExit の中で別のステートに変更された
-			if( m_Current != null || !EqualityComparer<TState>.Default.Equals( m_CurrentNo, no ) )
-			{
-				return;
-			}
 		}
 
 		if( next != null )

@@ -41,7 +41,6 @@ public class UIManager : Singleton<UIManager>
 	private bool			m_FadeOut		= false;
 	private float			m_FadeTime		= 0.0f;
 	private float			m_FadeTimer		= 0.0f;
-	private float			m_FadeAlpha		= 0.0f;
 	private System.Action	m_FadeComplete	= null;
 
 	public TitleScreen TitleScreen		{ get { return m_TitleScreen; } }
@@ -53,9 +52,6 @@ public class UIManager : Singleton<UIManager>
 
 	//! フェード中か
 	public bool IsFading				{ get { return m_Fading; } }
-
-	//! 全画面フェードの不透明度 (0 透明 - 1 真っ黒)
-	public float FadeAlpha				{ get { return m_FadeAlpha; } }
 
 	//! 前面の画面 (なければ null)
 	public EX2D_GUIController FrontScreen
@@ -134,8 +130,6 @@ public class UIManager : Singleton<UIManager>
 			m_FadeTimer		+= Time.deltaTime;
 
 			float rate		= ( m_FadeTime > 0.0f ) ? Mathf.Clamp( m_FadeTimer / m_FadeTime, 0.0f, 1.0f ) : 1.0f;
-
-			m_FadeAlpha		= m_FadeOut ? rate : 1.0f - rate;
 
 			if( rate >= 1.0f )
 			{
