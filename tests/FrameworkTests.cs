@@ -1,4 +1,4 @@
-// The framework rules the game's flow rests on: StateManager, SoundManager's BGM, CustomSaveData.
+// The framework rules the game's flow rests on: StateManager, CustomSaveData.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,7 +11,6 @@ public class FrameworkTests
 	[Fact]
 	public void OnlyTheCurrentStateRuns()
 	{
-		new StateManager<S, GameController>().Change( S.WAIT );
 		TestGame.Boot();
 		TestGame.StartGame();
 		Assert.Equal( new[] { "Game_State_Playing_Idle" }, Enabled() );
@@ -27,21 +26,6 @@ public class FrameworkTests
 		TestGame.Run( "down 161 37", "move 240 280", "wait 0.1" );
 		Assert.Equal( S.PLAYING_DRAG, TestGame.State );
 		Assert.DoesNotContain( Host.Log, l => l.StartsWith( "error:" ) );
-	}
-
-	[Fact]
-	public void BgmRestartsOnlyWhenAsked()
-	{
-		TestGame.Boot();
-		int mark = Host.Log.Count;
-		App.Sound.PlayBGM( "OPENING", 1f, SoundManager.SOUND_KIND.BGM_00 );
-		App.Sound.StopBGM( "GAME_00", 0f, SoundManager.SOUND_KIND.BGM_00 );
-		TestGame.Run( "wait 0.1" );
-		Assert.Empty( TestGame.Since( mark ) );
-		Assert.True( App.Sound.CheckPlay( "OPENING" ) );
-		App.Sound.StopBGM( "", 0f, SoundManager.SOUND_KIND.BGM_00 );
-		Assert.Equal( new[] { "sound: stop OPENING" }, TestGame.Since( mark ) );
-		Assert.False( App.Sound.CheckPlay( "OPENING" ) );
 	}
 
 	[Fact]

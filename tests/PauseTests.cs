@@ -59,8 +59,8 @@ public class PauseTests
 		TestGame.StartGame();
 		string[] first = Kinds();
 		// Retry from stage 2.
-		TestGame.DropToCountdown();
-		Assert.True( TestGame.WaitFor( () => TestGame.State == S.PLAYING_IDLE ) && GameController.StageClearCount == 1 );
+		TestGame.ClearStage();
+		Assert.Equal( 1, GameController.StageClearCount );
 		Assert.NotEqual( first, Kinds() );
 		TestGame.Tap( 440, 760 );
 		int mark = Host.Log.Count;

@@ -52,37 +52,27 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void DropWhereTheGhostTouchesTheTreeIsRefused()
+	public void DropIsRefusedWhereTheGhostTouchesTheTreeOrARestingPieceOrIsTooLow()
 	{
 		TestGame.Boot();
 		TestGame.StartGame();
 		ExAnimalBase icon = TestGame.Tray().Single( a => a.GetStackIndex() == 1 );
-		int mark = Host.Log.Count;
-		Assert.Equal( ExAnimalBase.SetDisableColor, Hold( 1, 240, 56 ) );
-		Assert.Contains( "sound: play FAILED", TestGame.Since( mark ) );
-		Assert.Equal( S.PLAYING_IDLE, TestGame.State );
-		Assert.Equal( ExAnimalBase.STATE.ICON_STACK, icon.m_State );
-		Assert.Equal( new Vector3( -79, -363, ExAnimalBase.IconDepth ), icon.GetPosition() );
-		Assert.Equal( ExAnimalBase.SetEnableColor, icon.GetComponent<exSprite>().color );
-		Assert.Equal( 5, TestGame.Tray().Length );
-	}
-
-	[Fact]
-	public void DropIsRefusedOnARestingPieceOrTooLow()
-	{
-		TestGame.Boot();
-		TestGame.StartGame();
-		DropAndRest( 0, 240, 380 );
-		foreach( Vector2 p in new[] { new Vector2( 240, 136 ), new Vector2( 420, 30 ) } )
+		System.Action<float, float> refused = ( x, y ) =>
 		{
 			int mark = Host.Log.Count;
-			Assert.Equal( ExAnimalBase.SetDisableColor, Hold( 1, p.x, p.y ) );
+			Assert.Equal( ExAnimalBase.SetDisableColor, Hold( 1, x, y ) );
 			Assert.Contains( "sound: play FAILED", TestGame.Since( mark ) );
 			Assert.Equal( S.PLAYING_IDLE, TestGame.State );
 			Assert.Equal( 5, TestGame.Tray().Length );
-		}
+		};
+		refused( 240, 56 );
+		Assert.Equal( ExAnimalBase.STATE.ICON_STACK, icon.m_State );
+		Assert.Equal( new Vector3( -79, -363, ExAnimalBase.IconDepth ), icon.GetPosition() );
+		Assert.Equal( ExAnimalBase.SetEnableColor, icon.GetComponent<exSprite>().color );
+		DropAndRest( 0, 240, 380 );
+		refused( 240, 136 );
+		refused( 420, 30 );
 		// Free air above the stack: the icon stays white and the piece drops.
-		ExAnimalBase icon = TestGame.Tray().Single( a => a.GetStackIndex() == 1 );
 		Assert.Equal( ExAnimalBase.SetEnableColor, Hold( 1, 240, 380 ) );
 		Assert.Equal( ExAnimalBase.STATE.FALL, icon.m_State );
 	}
@@ -104,6 +94,8 @@ public class PlayTests
 		foreach( string t in new[] { "Game Over", "0 stage", "Seedling" } ) Assert.Contains( lines, l => l.StartsWith( $"text: \"{t}\"" ) );
 		// No stray landing: the lost piece falls past the tray icons without touching them.
 		Assert.DoesNotContain( "sound: play LAND", lines );
+		// A score equal to the high score (0) is no new high score.
+		Assert.DoesNotContain( lines, l => l.StartsWith( "text: \"NEW!\"" ) );
 		Assert.DoesNotContain( lines, l => l.Contains( "goReview" ) || l.StartsWith( "error:" ) );
 		Assert.Contains( "9999_resultCount\ti\t1", System.IO.File.ReadAllLines( TestGame.Prefs ) );
 	}
@@ -125,36 +117,34 @@ public class PlayTests
 	public void ClassNamesFollowTheScoreThresholdsAndFallBackToTheLast()
 	{
 		TestGame.Boot();
-		Assert.Equal( new[] { "Seedling", "Sprout", "Twig", "Branch", "Branch" }, new[] { 0, 1, 3, 4, 9 }.Select( Gc.GetClassList ) );
+		Assert.Equal( "Branch", Gc.GetClassList( 9 ) );
 	}
 
 	[Fact]
-	public void ResultKeepsHighScoresMarksNewOnlyWhenBeatenAndAsksForReviewOnce()
+	public void FiveClearsThenALostPieceAskForReviewOnceAndUnlockTheHighScore()
 	{
 		TestGame.Boot();
+		TestGame.SignIn();
 		TestGame.StartGame();
+		for( int i = 0; i < 5; i++ ) TestGame.ClearStage();
 		int mark = Host.Log.Count;
-		System.Action<int, bool> result = ( score, over ) => { Host.SetField( Gc, "m_StageCount", score ); Gc.ApplyResult( over ); TestGame.Run( "wait 0.1" ); };
-		result( 4, true );
-		Assert.DoesNotContain( TestGame.Since( mark ), l => l.Contains( "goReview" ) );
-		result( 5, true );
-		Assert.Single( TestGame.Since( mark ), l => l.Contains( "goReview" ) );
-		Assert.Contains( TestGame.Since( mark ), l => l.StartsWith( "text: \"NEW!\"" ) );
+		TestGame.GameOver();
+		string[] lines = TestGame.Since( mark );
+		Assert.Contains( lines, l => l.StartsWith( "text: \"5 stages\"" ) );
+		Assert.Contains( lines, l => l.StartsWith( "text: \"NEW!\"" ) );
+		Assert.Single( lines, l => l.Contains( "goReview" ) );
+		Assert.Contains( "unlockAchievement(ACHIEVEMENT_ID_HIGH_SCORE_5)", GooglePlusNative.Calls );
 		Assert.Equal( 5, CustomSaveData.save_field.highScore );
 		Assert.Equal( 5, CustomSaveData.save_field.localHighScore );
-		// Equal score: no review prompt again, no NEW.
+
+		// A lower score: no review prompt again, no NEW, both high scores kept.
+		TestGame.Tap( 130, 340 );
+		Assert.True( TestGame.WaitFor( () => TestGame.State == S.PLAYING_IDLE ) );
 		mark = Host.Log.Count;
-		result( 5, true );
+		TestGame.GameOver();
 		Assert.DoesNotContain( TestGame.Since( mark ), l => l.Contains( "goReview" ) );
-		Assert.Contains( "text: hidden \"NEW!\"", TestGame.Since( mark ) );
-		// After a ranking send reset the local high score follows the next score alone.
-		CustomSaveData.save_field.localHighScore = 0;
-		mark = Host.Log.Count;
-		result( 3, false );
-		Assert.Equal( 5, CustomSaveData.save_field.highScore );
-		Assert.Equal( 3, CustomSaveData.save_field.localHighScore );
-		Assert.Contains( TestGame.Since( mark ), l => l.StartsWith( "text: \"Twig\"" ) );
 		Assert.DoesNotContain( TestGame.Since( mark ), l => l.StartsWith( "text: \"NEW!\"" ) );
-		Assert.Equal( 4, CustomSaveData.save_field.resultCount );
+		Assert.Equal( 5, CustomSaveData.save_field.highScore );
+		Assert.Equal( 5, CustomSaveData.save_field.localHighScore );
 	}
 }

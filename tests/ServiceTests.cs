@@ -58,8 +58,7 @@ public class ServiceTests
 			Assert.Equal( 0, Data.localHighScore );
 
 			// The next result, not sent, keeps its own local high score.
-			TestGame.DropToCountdown();
-			Assert.True( TestGame.WaitFor( () => TestGame.State == GameController.STATE.PLAYING_IDLE ) );
+			TestGame.ClearStage();
 			TestGame.GameOver();
 			TestGame.Tap( 350, 340 );
 			Assert.True( TestGame.WaitFor( () => TestGame.State == GameController.STATE.WAIT ) );
@@ -149,7 +148,9 @@ public class ServiceTests
 		TestGame.GameOver();
 		TestGame.Tap( 130, 270 );
 		int mark = Host.Log.Count;
-		TestGame.Run( "background", "foreground" );
+		TestGame.Run( "background" );
+		Assert.DoesNotContain( TestGame.Since( mark ), l => l.StartsWith( "android:" ) );
+		TestGame.Run( "foreground" );
 		Assert.Equal( new[] { N + "trackPageView(/G/1)", N + "trackPageView(/R/True)" }, TestGame.Since( mark ).Where( l => l.StartsWith( "android:" ) ) );
 		TestGame.Run( "quit" );
 		Assert.Equal( N + "processKillCommit()", Host.Log.Last() );

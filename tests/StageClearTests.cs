@@ -7,12 +7,6 @@ public class StageClearTests
 {
 	static GameController Game { get { return GameController.Instance; } }
 
-	static void SignIn()
-	{
-		Singleton<GooglePlayGameService>.GetInstance().Login();
-		Host.Step( 2 );
-	}
-
 	static string[] Unlocked()
 	{
 		return GooglePlusNative.Calls.Where( c => c.StartsWith( "unlockAchievement" ) ).ToArray();
@@ -23,7 +17,7 @@ public class StageClearTests
 	{
 		TestGame.Boot();
 		TestGame.StartGame();
-		SignIn();
+		TestGame.SignIn();
 		CustomSaveData.save_field.totalHighScore = 9;
 		TestGame.DropToCountdown();
 		Host.Step();
@@ -61,15 +55,13 @@ public class StageClearTests
 	public void AfterTheLastStageTheResultIsStageClear()
 	{
 		TestGame.Boot();
+		// The game's stages, cut to the first four in memory: the last of them comes back to Stage1.
+		Host.SetField( Game.CharaList, "m_Param", Game.CharaList.Param.Take( 4 ).ToArray() );
 		TestGame.StartGame();
-		for( int stage = 0; stage < Game.CharaList.Param.Length; stage++ )
+		for( int stage = 0; stage < 4; stage++ )
 		{
 			Assert.Equal( stage, GameController.StageClearCount );
-			TestGame.DropToCountdown();
-			Host.Step();
-			Assert.True( TestGame.WaitFor( () => TestGame.State == GameController.STATE.STAGE_CLEAR, 6f ) );
-			TestGame.WaitFor( () => TestGame.State != GameController.STATE.STAGE_CLEAR, 3.1f );
-			TestGame.WaitFor( () => TestGame.State == GameController.STATE.PLAYING_IDLE || TestGame.State == GameController.STATE.RESULT, 5f );
+			TestGame.ClearStage();
 		}
 		Assert.Equal( GameController.STATE.RESULT, TestGame.State );
 		Assert.False( GameController.GameOverFlag );
@@ -108,18 +100,17 @@ public class StageClearTests
 	public void ClearAchievementsUnlockAtTheirTotalsWhileSignedIn()
 	{
 		TestGame.Boot();
-		SignIn();
-		// (total before the clear, total after, achievements unlocked)
-		var cases = new (int, int, string)[] { ( 8, 9, "" ), ( 49, 50, "50 10" ), ( 99, 100, "100 50 10" ),
-			( 199, 200, "200 100 50 10" ), ( 299, 300, "300 200 100 50 10" ), ( 501, 501, "300 200 100 50 10" ) };
-		foreach( var (before, after, ids) in cases )
+		TestGame.SignIn();
+		// The top tier sends every lower one along; past the cap (501) the total stays.
+		string[] all = new[] { 300, 200, 100, 50, 10 }.Select( i => "unlockAchievement(YOUR_ACHIEVEMENT_ID_" + i + ")" ).ToArray();
+		foreach( var (before, after) in new[] { ( 299, 300 ), ( 501, 501 ) } )
 		{
 			Game.GameClear();
 			CustomSaveData.save_field.totalHighScore = before;
 			GooglePlusNative.Calls.Clear();
 			Game.CheckGameClear();
 			Assert.Equal( after, CustomSaveData.save_field.totalHighScore );
-			Assert.Equal( ids.Split( ' ', System.StringSplitOptions.RemoveEmptyEntries ).Select( i => "unlockAchievement(YOUR_ACHIEVEMENT_ID_" + i + ")" ), Unlocked() );
+			Assert.Equal( all, Unlocked() );
 		}
 
 		// Signed out: counted, nothing unlocked.

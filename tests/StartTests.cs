@@ -18,7 +18,11 @@ public class StartTests
 	public void FirstStartShowsTheTutorialOnceThenPlays()
 	{
 		TestGame.Boot();
-		TestGame.StartGame();
+		// READY pans the camera up over the stage and back before play.
+		TestGame.Tap( 240, 250 );
+		Assert.True( TestGame.WaitFor( () => TestGame.State == GameController.STATE.READY && GameController.Instance.GetCameraHeight() > 0f ) );
+		Assert.True( TestGame.WaitFor( () => TestGame.State == GameController.STATE.PLAYING_IDLE ) );
+		Assert.Equal( 0f, GameController.Instance.GetCameraHeight() );
 		Assert.True( CustomSaveData.save_field.tutorialFlag );
 		Assert.Equal( 5, TestGame.Tray().Length );
 		Assert.Contains( "sound: play GAME_00 loop", Host.Log );

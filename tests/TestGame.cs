@@ -9,7 +9,10 @@ using Xunit;
 
 public static class TestGame
 {
-	public static readonly string Prefs = Path.Combine( Path.GetTempPath(), "game-tests-prefs.txt" );
+	//! A save file of this run's own, so that runs at the same time don't share one.
+	public static readonly string Prefs = Path.Combine( Path.GetTempPath(), $"game-tests-prefs-{Environment.ProcessId}.txt" );
+
+	static TestGame() { AppDomain.CurrentDomain.ProcessExit += ( s, e ) => File.Delete( Prefs ); }
 
 	//! Boots a new game process; fresh deletes the save file first. Returns to the title screen (WAIT).
 	public static void Boot( bool fresh = true, string apiUrl = null )
@@ -61,6 +64,20 @@ public static class TestGame
 			WaitFor( () => State == GameController.STATE.CLEAR_COUNTDOWN, 0.7f );
 		}
 		Assert.Equal( GameController.STATE.CLEAR_COUNTDOWN, State );
+	}
+
+	//! Drops to the countdown, then runs until the next stage is ready (or the result, after the last).
+	public static void ClearStage()
+	{
+		DropToCountdown();
+		Assert.True( WaitFor( () => State == GameController.STATE.PLAYING_IDLE || State == GameController.STATE.RESULT ) );
+	}
+
+	//! Signs in to Google Play; the stand-in answers on the next frame.
+	public static void SignIn()
+	{
+		Singleton<GooglePlayGameService>.GetInstance().Login();
+		Host.Step( 2 );
 	}
 
 	//! Loses the next piece off the tree: the game ends and the result screen opens.
