@@ -114,7 +114,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void ClassNamesFollowTheScoreThresholdsAndFallBackToTheLast()
+	public void ClassNameFallsBackToTheLastAboveEveryThreshold()
 	{
 		TestGame.Boot();
 		Assert.Equal( "Branch", Gc.GetClassList( 9 ) );
