@@ -1,18 +1,16 @@
 // Stand-in for the game's Android Java plug-ins (services: sign-in, analytics, ads, store review,
-// sharing), which are not rebuilt: the classes AndroidJavaClass names, registered with the host.
-// Each records the calls it gets; the AndroidJavaClass stand-in already prints them.
+// sharing), which are not rebuilt: the sign-in class AndroidJavaClass names, registered with the host.
+// It records the calls it gets; the AndroidJavaClass stand-in already prints them.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class AndroidStandIns
 {
-	//! Registers both Java classes; sign-in state and recorded calls start afresh.
+	//! Registers the sign-in Java class; sign-in state and recorded calls start afresh.
 	public static void Register()
 	{
 		GooglePlusNative.Reset();
-		NativeCommon.Calls.Clear();
 		Host.RegisterJava("jp.brarovik.services.social.GooglePlusNative", new GooglePlusNative());
-		Host.RegisterJava("jp.brarovik.services.common.NativeCommon", new NativeCommon());
 	}
 
 	internal static void Record(List<string> calls, string method, object[] args)
@@ -44,17 +42,5 @@ public class GooglePlusNative : IJavaClass
 			case "isSignedIn": return SignedIn;
 			default: return null;
 		}
-	}
-}
-
-//! jp.brarovik.services.common.NativeCommon: analytics, ads, review, kill commit and sharing.
-public class NativeCommon : IJavaClass
-{
-	public static List<string> Calls = new List<string>();
-
-	public object CallStatic(string method, object[] args)
-	{
-		AndroidStandIns.Record(Calls, method, args);
-		return null;
 	}
 }

@@ -51,7 +51,7 @@ public static class Input
 	public static bool GetKeyUp(KeyCode k) => s_KUp.Contains(k);
 }
 
-//! Kept in memory; Save() writes `key<TAB>i|f|s<TAB>value` lines to Host.PlayerPrefsPath, read back lazily.
+//! Kept in memory; Save() writes `key<TAB>i<TAB>value` lines to Host.PlayerPrefsPath, read back lazily.
 public static class PlayerPrefs
 {
 	internal static Dictionary<string, object> s_D;
@@ -67,7 +67,7 @@ public static class PlayerPrefs
 					var p = l.Split('\t');
 					if (p.Length < 3) continue;
 					var v = Unesc(p[2]); var k = Unesc(p[0]);
-					s_D[k] = p[1] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[1] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+					s_D[k] = int.Parse(v, CultureInfo.InvariantCulture);
 				}
 			return s_D;
 		}
@@ -87,8 +87,8 @@ public static class PlayerPrefs
 	public static void SetInt(string k, int v) { D[k] = v; }
 	public static void Save()
 	{
-		File.WriteAllLines(Host.PlayerPrefsPath, D.Select(kv => Esc(kv.Key) + "\t" + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t"
-			+ Esc(kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
+		File.WriteAllLines(Host.PlayerPrefsPath, D.Select(kv => Esc(kv.Key) + "\ti\t"
+			+ Esc(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
 	}
 }
 
@@ -121,7 +121,7 @@ public static class GUILayout
 }
 
 //! Java side is whatever Host.RegisterJava registered for the class name; every call prints `android: CLASS.method(args)` (line breaks as \n).
-public class AndroidJavaClass : IDisposable
+public class AndroidJavaClass
 {
 	string m_Class;
 	public AndroidJavaClass(string className) { m_Class = className; }
@@ -139,5 +139,4 @@ public class AndroidJavaClass : IDisposable
 		IJavaClass j;
 		return Host.s_Java.TryGetValue(m_Class, out j) ? j.CallStatic(m, args) : null;
 	}
-	public void Dispose() { }
 }

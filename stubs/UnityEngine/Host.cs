@@ -25,7 +25,7 @@ public static class Host
 	public static List<string> Log = new();
 	public static bool Quiet, QuitRequested;
 	public static int Frame { get; private set; }
-	public static Vector3 Gravity { get => Physics.gravity; set => Physics.gravity = value; }
+	public static Vector3 Gravity { set => Physics.gravity = value; }
 	public static string PlayerPrefsPath { get => s_PrefsPath; set { s_PrefsPath = value; PlayerPrefs.s_D = null; } }
 
 	public static void Print(string line) { Log.Add(line); if (!Quiet) Console.WriteLine(line); }
@@ -74,10 +74,7 @@ public static class Host
 	}
 	static object FromJson(Type t, JsonElement e)
 	{
-		if (e.ValueKind == JsonValueKind.Null) return null;
-		if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
-		if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt64());
-		if (t == typeof(bool)) return e.ValueKind == JsonValueKind.True || e.ValueKind == JsonValueKind.Number && e.GetDouble() != 0;
+		if (t == typeof(string)) return e.GetString();
 		if (t.IsPrimitive) return Convert.ChangeType(e.GetDouble(), t);
 		if (IsList(t)) return MakeList(t, e.EnumerateArray().Select(x => FromJson(Elem(t), x)));
 		object o = typeof(ScriptableObject).IsAssignableFrom(t) ? ScriptableObject.CreateInstance(t) : Activator.CreateInstance(t, true);
@@ -145,7 +142,6 @@ public static class Host
 			if (c is Animation an && an.m_On) an.Advance(Time.deltaTime);
 			if (c is AudioSource au) au.Tick(1 / 60f);
 		}
-		foreach (var b in mbs) if (b.m_On) Call(b, "LateUpdate");
 		foreach (var b in Behaviours()) if (b.m_On) Call(b, "OnGUI");
 		GUILayout.EndGUI();
 		RunCos(true);
@@ -194,7 +190,7 @@ public static class Host
 		return s_Methods[(t, n)] = m;
 	}
 	//! Calls the named method (0 or 1 parameter) on c; false if it has none. Exceptions print an error line.
-	internal static bool Call(Component c, string n, object arg = null, bool withArg = false)
+	internal static bool Call(Component c, string n, object arg = null)
 	{
 		var m = Method(c.GetType(), n);
 		if (m == null) return false;
@@ -208,8 +204,7 @@ public static class Host
 				if (arg == null) a = new[] { pt.IsValueType ? Activator.CreateInstance(pt) : null };
 				else a = new[] { pt.IsInstanceOfType(arg) ? arg : pt.IsEnum ? Enum.ToObject(pt, arg) : Convert.ChangeType(arg, pt) };
 			}
-			var r = m.Invoke(c, a);
-			if (r is IEnumerator e && c is MonoBehaviour mb) StartCo(mb, e, null);
+			m.Invoke(c, a);
 		}
 		catch (Exception ex) { Error(c.GetType().Name + "." + n, ex); }
 		return true;
@@ -224,7 +219,6 @@ public static class Host
 	// ---- coroutines ----
 	internal static Coroutine StartCo(MonoBehaviour mb, IEnumerator e, string name)
 	{
-		if (e == null) return null;
 		if (!mb.m_Go.Live) { Print("error: StartCoroutine: " + mb.name + " is inactive"); return null; }
 		var c = new Coroutine { m_Owner = mb, m_Name = name };
 		c.m_Stack.Push(e); s_Cos.Add(c);
@@ -240,7 +234,6 @@ public static class Host
 			try { more = top.MoveNext(); }
 			catch (Exception ex) { Error(c.m_Owner.GetType().Name + "." + (c.m_Name ?? "coroutine"), ex); c.m_Done = true; return; }
 			if (!more) { c.m_Stack.Pop(); if (c.m_Stack.Count == 0) c.m_Done = true; continue; }
-			if (top.Current is IEnumerator sub) { c.m_Stack.Push(sub); continue; }
 			c.m_Wait = top.Current; c.m_Frame = Frame; c.m_Stamp = ++s_Stamp;
 			if (c.m_Wait is WaitForSeconds w) c.m_Until = Time.time + w.m_S;
 			return;
@@ -255,8 +248,7 @@ public static class Host
 			if (c.m_Owner.m_Dead || !c.m_Owner.m_Go.Live) { c.m_Done = true; continue; }
 			var w = c.m_Wait;
 			bool ready = w is WaitForEndOfFrame ? end : end ? false
-				: w is WaitForSeconds ? c.m_Frame < Frame && Time.time >= c.m_Until
-				: w is Coroutine k ? k.m_Done : c.m_Frame < Frame;
+				: c.m_Frame < Frame && Time.time >= c.m_Until;
 			if (ready) Advance(c);
 		}
 		s_Cos.RemoveAll(c => c.m_Done);
@@ -279,7 +271,7 @@ public static class Host
 		if (c.m_Dead) return;
 		if (c.m_Go.Live && !c.m_Awoken) { c.m_Awoken = true; if (c is MonoBehaviour) Call(c, "Awake"); }
 		bool live = c.m_Go.Live, on = live && c.m_Enabled && !c.m_Dead;
-		if (on != c.m_On) { c.m_On = on; if (c is MonoBehaviour) Call(c, on ? "OnEnable" : "OnDisable"); }
+		if (on != c.m_On) { c.m_On = on; if (on && c is MonoBehaviour) Call(c, "OnEnable"); }
 		if (!live) foreach (var co in s_Cos) if (co.m_Owner == c) co.m_Done = true;
 	}
 	internal static void Kill(Object o)
@@ -301,25 +293,20 @@ public static class Host
 	{
 		if (c is MonoBehaviour)
 		{
-			if (c.m_On) Call(c, "OnDisable");
-			if (c.m_Awoken) Call(c, "OnDestroy");
 			foreach (var co in s_Cos) if (co.m_Owner == c) co.m_Done = true;
 		}
 		c.m_On = false; c.m_Dead = true;
 	}
 
-	internal static Object Clone(Object o, Vector3? pos, Quaternion? rot)
+	internal static Object Clone(Object o)
 	{
 		if (o == null) throw new ArgumentException("The Object you want to instantiate is null.");
 		var src = o as GameObject ?? (o as Component)?.m_Go;
-		if (src == null) { var so = o.Copy(); return so; }
 		var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 		var root = CloneTree(src, null, map);
 		root.m_Name = src.m_Name + "(Clone)";
 		foreach (var kv in map.ToList())
 			if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)kv.Value, map);
-		if (pos.HasValue) root.transform.position = pos.Value;
-		if (rot.HasValue) root.transform.rotation = rot.Value;
 		SetScene(root, true);
 		Sync(root);
 		return (Object)map[o];
@@ -343,7 +330,6 @@ public static class Host
 		for (var t = s.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				f.SetValue(d, Remap(f.GetValue(s), map));
-		d.OnCloned();
 	}
 	static object Remap(object v, Dictionary<object, object> map)
 	{

@@ -8,18 +8,12 @@ public struct Vector2
 {
 	public float x, y;
 	public Vector2(float x, float y) { this.x = x; this.y = y; }
-	public static Vector2 zero => new Vector2(0, 0);
-	public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-	public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-	public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-	public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 }
 
 public struct Vector3
 {
 	public float x, y, z;
 	public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-	public Vector3(float x, float y) : this(x, y, 0) { }
 	public static Vector3 zero => new Vector3(0, 0, 0);
 	public static Vector3 one => new Vector3(1, 1, 1);
 	public static Vector3 up => new Vector3(0, 1, 0);
@@ -71,7 +65,6 @@ public struct Quaternion
 			else { ey = Mathf.Atan2(-m20, m00); ez = 0; }
 			return new Vector3(Deg(ex), Deg(ey), Deg(ez));
 		}
-		set { this = Euler(value); }
 	}
 	static float Deg(float r) { float d = r * Mathf.Rad2Deg % 360; if (d < 0) d += 360; return Math.Abs(d - 360) < 1e-4f ? 0 : d; }
 	public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
@@ -91,7 +84,6 @@ public struct Color
 {
 	public float r, g, b, a;
 	public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
-	public static Color white => new Color(1, 1, 1);
 	public static Color grey => new Color(0.5f, 0.5f, 0.5f);
 	public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return x + (y - x) * t; }
 	public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
@@ -104,11 +96,7 @@ public static class Mathf
 	public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI, Infinity = float.PositiveInfinity;
 	public static float Abs(float f) => Math.Abs(f);
 	public static float Clamp(float v, float a, float b) => v < a ? a : v > b ? b : v;
-	public static int Clamp(int v, int a, int b) => v < a ? a : v > b ? b : v;
 	public static float Clamp01(float v) => Clamp(v, 0, 1);
-	public static float Min(float a, float b) => a < b ? a : b;
-	public static float Max(float a, float b) => a > b ? a : b;
-	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	public static float Sin(float f) => (float)Math.Sin(f);
 	public static float Cos(float f) => (float)Math.Cos(f);
 	public static float Asin(float f) => (float)Math.Asin(f);
@@ -123,14 +111,12 @@ public static class Random
 	public static int seed { set { s_R = new System.Random(value); } }
 	public static float value => (float)s_R.NextDouble();
 	public static float Range(float a, float b) => a + (b - a) * value;
-	public static int Range(int a, int b) => b <= a ? a : s_R.Next(a, b);
 }
 
 public struct Bounds
 {
 	public Vector3 center, extents;
 	public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-	public Vector3 size { get => extents * 2; set => extents = value * 0.5f; }
 	public Vector3 min => center - extents;
 	public Vector3 max => center + extents;
 	public bool Contains(Vector3 p) { var a = min; var b = max; return p.x >= a.x && p.y >= a.y && p.z >= a.z && p.x <= b.x && p.y <= b.y && p.z <= b.z; }
@@ -161,8 +147,8 @@ public struct Ray
 {
 	Vector3 m_O, m_D;
 	public Ray(Vector3 origin, Vector3 direction) { m_O = origin; m_D = direction.normalized; }
-	public Vector3 origin { get => m_O; set => m_O = value; }
-	public Vector3 direction { get => m_D; set => m_D = value.normalized; }
+	public Vector3 origin => m_O;
+	public Vector3 direction => m_D;
 	public Vector3 GetPoint(float d) => m_O + m_D * d;
 }
 

@@ -9,7 +9,7 @@ namespace UnityEngine;
 public sealed class Camera : Behaviour
 {
 	public bool orthographic = true;
-	public float orthographicSize = 5, depth, nearClipPlane = 0.3f, farClipPlane = 1000;
+	public float orthographicSize = 5, nearClipPlane = 0.3f;
 	public float aspect => (float)Screen.width / Screen.height;
 	public static Camera main
 	{
@@ -41,7 +41,6 @@ public class Renderer : Component
 public sealed class TextMesh : Behaviour
 {
 	public string text = "";
-	public Color color = Color.white;
 }
 
 public struct Keyframe
@@ -73,13 +72,12 @@ public sealed class AnimationEvent
 	public string functionName, stringParameter;
 }
 
-//! Host-side: new AnimationClip(name, length); SetCurve(path, typeof(Transform), "localEulerAngles.z" | "localPosition.x" | "localScale.y" ..., curve); AddEvent.
+//! Host-side: new AnimationClip(name, length); SetCurve(path, typeof(Transform), "localEulerAngles.z" ..., curve); AddEvent.
 public sealed class AnimationClip : Object
 {
 	float m_Len;
 	internal List<(string, string, AnimationCurve)> m_Curves = new();
 	internal List<AnimationEvent> m_Events = new();
-	public AnimationClip() { }
 	public AnimationClip(string name, float length) { m_Name = name; m_Len = length; }
 	public float length => m_Len;
 	public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
@@ -97,8 +95,6 @@ public sealed class AnimationClip : Object
 			if (tr == null || ax < 0) continue;
 			float v = curve.Evaluate(t);
 			if (prop.Contains("Euler")) { var e = tr.localEulerAngles; e[ax] = v; tr.localEulerAngles = e; }
-			else if (prop.Contains("Position")) { var p = tr.localPosition; p[ax] = v; tr.localPosition = p; }
-			else if (prop.Contains("Scale")) { var s = tr.localScale; s[ax] = v; tr.localScale = s; }
 		}
 	}
 }
@@ -107,10 +103,9 @@ public sealed class AnimationState
 {
 	public string name;
 	public AnimationClip clip;
-	public float time, speed = 1;
+	public float time;
 	public bool enabled;
 	internal int m_Ev;
-	public float length => clip.length;
 }
 
 //! Legacy Animation (clips play once): Play(name) stops the other clips; advanced in scaled time after Update; curves keep their last value.
@@ -138,14 +133,13 @@ public sealed class Animation : Behaviour
 	}
 	public void Stop() { foreach (var s in m_States) s.enabled = false; }
 	public void Stop(string name) { var s = this[name]; if (s != null) s.enabled = false; }
-	internal override void OnCloned() { m_States = m_States.Select(s => new AnimationState { name = s.name, clip = s.clip, speed = s.speed }).ToList(); }
 
 	internal void Advance(float dt)
 	{
 		foreach (var s in m_States.Where(x => x.enabled).ToList())
 		{
 			var c = s.clip; float len = c.length;
-			s.time += dt * s.speed;
+			s.time += dt;
 			float t = Math.Min(s.time, len);
 			c.Sample(transform, t);
 			Fire(s, t);
@@ -182,7 +176,6 @@ public sealed class AudioSource : Behaviour
 	bool m_Playing;
 	float m_Delay = -1;
 	public bool isPlaying => m_Playing;
-	public void Play() { PlayDelayed(0); }
 	public void PlayDelayed(float delay)
 	{
 		if (clip == null) return;
@@ -195,7 +188,6 @@ public sealed class AudioSource : Behaviour
 		if (m_Playing && clip != null && m_Delay < 0) Host.Print("sound: stop " + clip.name);
 		m_Playing = false; m_Delay = -1;
 	}
-	internal override void OnCloned() { m_Playing = false; m_Delay = -1; }
 	internal void Tick(float dt)
 	{
 		if (!m_Playing || clip == null) return;

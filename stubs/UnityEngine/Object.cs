@@ -13,7 +13,7 @@ public class Object
 	internal int m_Id = ++s_NextId;
 	internal bool m_Dead;
 	internal string m_Name = "";
-	public virtual string name { get => m_Name; set => m_Name = value; }
+	public virtual string name { get => m_Name; }
 	public int GetInstanceID() => m_Id;
 	static bool Alive(Object o) => (object)o != null && !o.m_Dead;
 	public static implicit operator bool(Object o) => Alive(o);
@@ -22,11 +22,9 @@ public class Object
 	public override bool Equals(object o) => o is Object b ? this == b : o == null && !Alive(this);
 	public override int GetHashCode() => m_Id;
 	public override string ToString() => name + " (" + GetType().Name + ")";
-	internal Object Copy() { var o = (Object)MemberwiseClone(); o.m_Id = ++s_NextId; return o; }
 
 	public static void Destroy(Object o) { if (Alive(o)) Host.s_Destroy.Add(o); }
-	public static Object Instantiate(Object o) => Host.Clone(o, null, null);
-	public static Object Instantiate(Object o, Vector3 pos, Quaternion rot) => Host.Clone(o, pos, rot);
+	public static Object Instantiate(Object o) => Host.Clone(o);
 }
 
 public sealed class GameObject : Object
@@ -35,15 +33,13 @@ public sealed class GameObject : Object
 	internal bool m_Active = true, m_InScene;
 	internal int m_Layer;
 	public string tag = "Untagged";
-	public GameObject() : this("New Game Object") { }
-	public GameObject(string name, params Type[] comps) : this(name, true) { foreach (var t in comps) AddComponent(t); }
+	public GameObject(string name) : this(name, true) { }
 	internal GameObject(string name, bool scene)
 	{
 		m_Name = name; m_Comps.Add(new Transform { m_Go = this });
 		if (scene) { m_InScene = true; Host.s_Objects.Add(this); }
 	}
 	public Transform transform => (Transform)m_Comps[0];
-	public GameObject gameObject => this;
 	public int layer { get => m_Layer; set => m_Layer = value; }
 	public bool activeSelf => m_Active;
 	public bool activeInHierarchy { get { var p = transform.m_Parent; return m_Active && (p == null || p.m_Go.activeInHierarchy); } }
@@ -77,7 +73,6 @@ public sealed class GameObject : Object
 	public Collider collider => GetComponent<Collider>();
 	public Renderer renderer => GetComponent<Renderer>();
 	public Animation animation => GetComponent<Animation>();
-	public Camera camera => GetComponent<Camera>();
 
 	public void SendMessage(string m) { SendMessage(m, null, SendMessageOptions.RequireReceiver); }
 	public void SendMessage(string m, SendMessageOptions o) { SendMessage(m, null, o); }
@@ -85,7 +80,7 @@ public sealed class GameObject : Object
 	{
 		if (m_Dead) return;
 		bool any = false;
-		foreach (var c in m_Comps.OfType<MonoBehaviour>().ToArray()) if (!c.m_Dead) any |= Host.Call(c, m, v, true);
+		foreach (var c in m_Comps.OfType<MonoBehaviour>().ToArray()) if (!c.m_Dead) any |= Host.Call(c, m, v);
 		if (!any && o == SendMessageOptions.RequireReceiver) Host.Print("error: SendMessage " + m + " has no receiver");
 	}
 
@@ -111,21 +106,16 @@ public class Component : Object
 	internal bool m_Awoken, m_On, m_Enabled = true;
 	public GameObject gameObject => m_Go;
 	public Transform transform => m_Go.transform;
-	public override string name { get => m_Go.name; set => m_Go.name = value; }
+	public override string name { get => m_Go.name; }
 	public string tag { get => m_Go.tag; set => m_Go.tag = value; }
-	public Rigidbody rigidbody => m_Go.rigidbody;
 	public Collider collider => m_Go.collider;
 	public Renderer renderer => m_Go.renderer;
 	public Animation animation => m_Go.animation;
-	public Camera camera => m_Go.camera;
-	public Component GetComponent(Type t) => m_Go.GetComponent(t);
 	public T GetComponent<T>() => m_Go.GetComponent<T>();
 	public T[] GetComponents<T>() => m_Go.GetComponents<T>();
 	public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_Go.GetComponentsInChildren<T>(includeInactive);
-	public void SendMessage(string m) { m_Go.SendMessage(m); }
 	public void SendMessage(string m, SendMessageOptions o) { m_Go.SendMessage(m, o); }
 	public void SendMessage(string m, object v, SendMessageOptions o = SendMessageOptions.RequireReceiver) { m_Go.SendMessage(m, v, o); }
-	internal virtual void OnCloned() { }
 }
 
 public class Behaviour : Component
@@ -147,14 +137,14 @@ public class MonoBehaviour : Behaviour
 {
 	internal bool m_Started;
 	public Coroutine StartCoroutine(IEnumerator e) => Host.StartCo(this, e, null);
-	public Coroutine StartCoroutine(string method, object arg = null)
+	public Coroutine StartCoroutine(string method)
 	{
 		MethodInfo m = null;
 		for (var t = GetType(); m == null && t != null; t = t.BaseType)
 			m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 				.FirstOrDefault(x => x.Name == method && typeof(IEnumerator).IsAssignableFrom(x.ReturnType));
 		if (m == null) { Host.Print("error: Coroutine '" + method + "' couldn't be started!"); return null; }
-		var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg });
+		var e = (IEnumerator)m.Invoke(this, null);
 		return Host.StartCo(this, e, method);
 	}
 	public void StopCoroutine(string method) { foreach (var c in Host.s_Cos) if (c.m_Owner == this && c.m_Name == method) c.m_Done = true; }
@@ -178,8 +168,8 @@ public sealed class AddComponentMenu : Attribute { public AddComponentMenu(strin
 public sealed class RequireComponent : Attribute { internal Type m_Type; public RequireComponent(Type t) { m_Type = t; } }
 
 public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Korean = 23, Portuguese = 28, Russian = 30, Spanish = 34, Unknown = 40 }
+public enum TouchPhase { Began, Moved }
+public enum SystemLanguage { English = 10 }
 public enum KeyCode
 {
 	None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,

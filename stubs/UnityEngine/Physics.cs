@@ -6,11 +6,10 @@ using System.Linq;
 namespace UnityEngine;
 
 [Flags]
-public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+public enum RigidbodyConstraints { FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeAll = 126 }
 
 public sealed class PhysicMaterial : Object
 {
-	public PhysicMaterial() { }
 	public PhysicMaterial(string name) { m_Name = name; }
 }
 
@@ -35,7 +34,7 @@ public sealed class Rigidbody : Component
 public class Collider : Component
 {
 	public bool isTrigger;
-	public PhysicMaterial material, sharedMaterial;
+	public PhysicMaterial material;
 	public bool enabled { get => m_Enabled; set => m_Enabled = value; }
 	public Rigidbody attachedRigidbody
 	{
@@ -70,13 +69,9 @@ public class BoxCollider : Collider
 	internal override Bounds Local => new Bounds(center, size);
 }
 
-//! Treated as a box radius*2 x height x radius*2 (along its direction axis).
 public class CapsuleCollider : Collider
 {
-	public Vector3 center;
-	public float radius = 0.5f, height = 2;
-	public int direction = 1;
-	internal override Bounds Local { get { var s = Vector3.one * radius * 2; s[direction] = Math.Max(height, radius * 2); return new Bounds(center, s); } }
+	public float height = 2;
 }
 
 public struct RaycastHit
@@ -84,13 +79,11 @@ public struct RaycastHit
 	public Vector3 point;
 	public float distance;
 	public Collider collider;
-	public Transform transform => collider != null ? collider.transform : null;
 }
 
 public class Collision
 {
 	public Collider collider;
-	public Rigidbody rigidbody;
 	public GameObject gameObject => collider.gameObject;
 }
 
@@ -193,7 +186,7 @@ public static class Physics
 		{
 			foreach (var g in new[] { cols[self].m_Go, body[self]?.m_Go })
 				if (g != null && sent.Add((g.m_Id, cols[other].m_Id, m)))
-					msgs.Add((g, m, trig ? (object)cols[other] : new Collision { collider = cols[other], rigidbody = body[other] }));
+					msgs.Add((g, m, trig ? (object)cols[other] : new Collision { collider = cols[other] }));
 		};
 		for (int i = 0; i < n; i++)
 			for (int j = i + 1; j < n; j++)

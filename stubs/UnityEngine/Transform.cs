@@ -13,7 +13,7 @@ public sealed class Transform : Component, IEnumerable
 	Quaternion m_Rot = Quaternion.identity;
 
 	public Vector3 localPosition { get => m_Pos; set => m_Pos = value; }
-	public Quaternion localRotation { get => m_Rot; set => m_Rot = value; }
+	public Quaternion localRotation { set => m_Rot = value; }
 	public Vector3 localScale { get => m_Scale; set => m_Scale = value; }
 	public Vector3 localEulerAngles { get => m_Rot.eulerAngles; set => m_Rot = Quaternion.Euler(value); }
 	public Vector3 position
@@ -26,7 +26,7 @@ public sealed class Transform : Component, IEnumerable
 		get { return m_Parent == null ? m_Rot : m_Parent.rotation * m_Rot; }
 		set { m_Rot = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 	}
-	public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+	public Vector3 eulerAngles => rotation.eulerAngles;
 	public Vector3 lossyScale => m_Parent == null ? m_Scale : Vector3.Scale(m_Parent.lossyScale, m_Scale);
 	public Vector3 forward => rotation * Vector3.forward;
 
@@ -62,7 +62,6 @@ public sealed class Transform : Component, IEnumerable
 		if (scene != m_Go.m_InScene) Host.SetScene(m_Go, scene);
 		if (wasActive != m_Go.activeInHierarchy || scene) Host.Sync(m_Go);
 	}
-	public Transform root => m_Parent == null ? this : m_Parent.root;
 	//! Path of child names, "A/B" (inactive children are found too, as in Unity).
 	public Transform Find(string path)
 	{

@@ -19,7 +19,7 @@ public class UIPopupList : MonoBehaviour
 {
 	public List<string> items = new List<string>();
 	public GameObject eventReceiver;
-	public string functionName = "OnSelectionChange";
+	public string functionName;
 	string m_Selection;
 
 	public string selection
@@ -35,14 +35,13 @@ public class UIPopupList : MonoBehaviour
 	}
 }
 
-//! Language tables: each TextAsset holds `key = value` lines and is named after its language.
+//! Language tables: each TextAsset is named after its language.
 public class Localization : MonoBehaviour
 {
 	public static Localization instance { get; private set; }
 
 	public TextAsset[] languages;
 	string m_Language;
-	Dictionary<string, string> m_Dictionary = new Dictionary<string, string>();
 
 	void Awake()
 	{
@@ -60,12 +59,6 @@ public class Localization : MonoBehaviour
 			foreach (TextAsset asset in languages)
 			{
 				if (asset == null || asset.name != value) continue;
-				m_Dictionary.Clear();
-				foreach (string line in asset.text.Split('\n'))
-				{
-					int eq = line.IndexOf('=');
-					if (eq > 0) m_Dictionary[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
-				}
 				m_Language = value;
 				return;
 			}

@@ -8,15 +8,13 @@ namespace ex2D.Detail { internal static class Marker { } }
 //! An atlas asset: a frame is named by (atlas, index).
 public class exAtlas : ScriptableObject { }
 
-//! A sprite: colour, scale and current frame. Commit() puts the scale on the transform.
+//! A sprite: colour and scale. Commit() puts the scale on the transform.
 public class exSprite : MonoBehaviour
 {
 	public Color color = new Color(1, 1, 1, 1);
 	public Vector2 scale = new Vector2(1, 1);
-	public exAtlas atlas;
-	public int index;
 
-	public void SetSprite(exAtlas newAtlas, int newIndex) { atlas = newAtlas; index = newIndex; }
+	public void SetSprite(exAtlas newAtlas, int newIndex) { }
 
 	public void Commit()
 	{

@@ -33,12 +33,10 @@ public class iTween : MonoBehaviour
 	//! Moves to the world `position`.
 	public static void MoveTo(GameObject target, Hashtable args) { Launch(target, args, Kind.MoveTo, Get(args, "position", Vector3.zero)); }
 
-	//! Shakes the rotation by up to `amount` (or `x`/`y`/`z`) degrees, decaying, then settles back.
+	//! Shakes the rotation by up to `z` degrees, decaying, then settles back.
 	public static void ShakeRotation(GameObject target, Hashtable args)
 	{
-		Vector3 a = Get(args, "amount", Vector3.zero);
-		a = new Vector3(Get(args, "x", a.x), Get(args, "y", a.y), Get(args, "z", a.z));
-		Launch(target, args, Kind.Shake, a);
+		Launch(target, args, Kind.Shake, new Vector3(0, 0, Get(args, "z", 0f)));
 	}
 
 	static T Get<T>(Hashtable args, string key, T def)
