@@ -1,6 +1,7 @@
 // Stand-in for the game's Android Java plug-ins (services: sign-in, analytics, ads, store review,
-// sharing), which are not rebuilt: the sign-in class AndroidJavaClass names, registered with the host.
-// It records the calls it gets; the AndroidJavaClass stand-in already prints them.
+// sharing), which are not rebuilt. Only the sign-in class answers (a later OnSignInSucceeded and
+// isSignedIn), so only it is registered with the host; it records the calls it gets. The other
+// calls answer nothing: the AndroidJavaClass stand-in prints each of them and returns null.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -14,6 +14,7 @@ public class exSprite : MonoBehaviour
 	public Color color = new Color(1, 1, 1, 1);
 	public Vector2 scale = new Vector2(1, 1);
 
+	//! Frames are blank placeholders here: there is no frame to switch to.
 	public void SetSprite(exAtlas newAtlas, int newIndex) { }
 
 	public void Commit()
