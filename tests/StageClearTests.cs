@@ -70,6 +70,8 @@ public class StageClearTests
 		Assert.Equal( new[] { "GAME_00", "GAME_01", "GAME_02", "GAME_00" }, bgm.Select( l => l.Substring( 12, 7 ) ) );
 		Assert.Contains( "text: \"Stage Clear!\" at (240, 740)", Host.Log );
 		Assert.Contains( "text: \"4 stages\" at (240, 680)", Host.Log );
+		// Below a score of 5 the store review is not asked for.
+		Assert.DoesNotContain( Host.Log, l => l.Contains( "goReview" ) );
 	}
 
 	[Fact]
