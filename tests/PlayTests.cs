@@ -117,7 +117,7 @@ public class PlayTests
 	public void ClassNameFallsBackToTheLastAboveEveryThreshold()
 	{
 		TestGame.Boot();
-		Assert.Equal( "Branch", Gc.GetClassList( 9 ) );
+		Assert.Equal( "Living Legend", Gc.GetClassList( 31 ) );
 	}
 
 	[Fact]
