@@ -38,7 +38,6 @@ public class UIManager : Singleton<UIManager>
 
 	//! フェード
 	private bool			m_Fading		= false;
-	private bool			m_FadeOut		= false;
 	private float			m_FadeTime		= 0.0f;
 	private float			m_FadeTimer		= 0.0f;
 	private System.Action	m_FadeComplete	= null;
@@ -111,13 +110,12 @@ public class UIManager : Singleton<UIManager>
 	}
 
 	//! 全画面フェード
-	//! @param[in] fadeOut    true で暗くする、false で明るくする
+	//! @param[in] fadeOut    true で暗くする、false で明るくする (フェード用の絵はないので時間だけ)
 	//! @param[in] time       秒
 	//! @param[in] onComplete 終了時の処理
 	public void Fade( bool fadeOut, float time, System.Action onComplete )
 	{
 		m_Fading		= true;
-		m_FadeOut		= fadeOut;
 		m_FadeTime		= time;
 		m_FadeTimer		= 0.0f;
 		m_FadeComplete	= onComplete;
