@@ -587,11 +587,11 @@ public class ExAnimalBase : MonoBehaviour {
 			}
 			m_RigidBody.velocity = velocity;
 		}
-		// PrevPosition is set before ExecFall, so CheckStillness2 measures movement within a
-		// single step.
+		// PrevPosition is set after ExecFall, so CheckStillness2 measures movement since the last
+		// step.
 		if(m_State == STATE.FALL) {
-			m_PrevPosition = GetPosition();
 			ExecFall();
+			m_PrevPosition = GetPosition();
 			
 		} else if (m_State == STATE.STILLNESS) {
 			m_PrevPosition = GetPosition();

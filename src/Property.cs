@@ -17,8 +17,8 @@ public static class Property {
     /// <summary>
     /// API url
     /// </summary>
-    public static string DEVELOPMENT_API_URL = "http://stg.game-api.example/";
-    public static string PRODUCTION_API_URL = "http://game-api.example/";
+    public static string DEVELOPMENT_API_URL = "https://stg.game-api.example/";
+    public static string PRODUCTION_API_URL = "https://game-api.example/";
 
     public static string SAVE_VERSION = "10011";
 

@@ -43,6 +43,8 @@ public class ServiceTests
 	[Fact]
 	public void RankingSendsTheLocalHighScoreShowsTheRowsAndResetsItOnLeaving()
 	{
+		// A release build sends to the production address, over TLS.
+		Assert.StartsWith( "https://", Property.PRODUCTION_API_URL );
 		using( RankingServer server = RankingServer.Start( 0 ) )
 		{
 			TestGame.Boot( apiUrl: server.Url );
