@@ -1,4 +1,4 @@
-// J13 LanguageSelection and J15 scene components, each on a GameObject as a scene sets it up, after the player's boot.
+// LanguageSelection and the scene components, each on a GameObject as a scene sets it up, after the player's boot.
 using System.IO;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// J7 pause and resume, J8 retry, J9 back to title, through the player's scene and loop.
+// Pause and resume, retry, back to the title, through the player's scene and loop.
 using System.Linq;
 using UnityEngine;
 using Xunit;

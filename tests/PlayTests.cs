@@ -1,4 +1,4 @@
-// J3 drag and drop, J4 refused drop, J6 game over and result, and the rules they rest on.
+// Drag and drop, a refused drop, game over and result, and the rules they rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;

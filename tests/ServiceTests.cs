@@ -1,4 +1,4 @@
-// J10 Share, J11 Ranking, J12 Google Play, J14 Lifecycle, through the player's scene and loop.
+// Share, ranking, Google Play and the app lifecycle, through the player's scene and loop.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// J5 Stage clear: countdown, monkey and banana, stage change, the last stage.
+// Stage clear: countdown, monkey and banana, stage change, the last stage.
 using System.Linq;
 using UnityEngine;
 using Xunit;

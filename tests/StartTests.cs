@@ -1,4 +1,4 @@
-// J1 Boot and J2 Start a game, through the player's scene and loop.
+// Boot and starting a game, through the player's scene and loop.
 using System.Linq;
 using UnityEngine;
 using Xunit;
