@@ -607,14 +607,14 @@ public class ExAnimalBase : MonoBehaviour {
 	}
 	
 	void ApplyCullingForce() {
-		float moveMan = 0f;
+		float moveMag = 0f;
 		float turnMag = 0f;
 		if(m_RigidBody == null) {
 			return;
 		}
-		moveMan = m_RigidBody.velocity.magnitude;
+		moveMag = m_RigidBody.velocity.magnitude;
 		turnMag = m_RigidBody.angularVelocity.magnitude;
-		if(moveMan >= 1f) {
+		if(moveMag >= 1f) {
 			m_RigidBody.velocity = Vector3.zero;
 		}
 		if(turnMag >= 1f) {

@@ -318,7 +318,7 @@ public class GameController : GameControllerBase
 	protected override void OnRequestCreateResultTwitterMessage()
 	{
 		m_TwitterMessage		= App.UI.GetGameMessage( Message.Game_msg.RESULT_SNS_00_MSG );
-		m_TwitterMessage		+= OnRequestDecordRankingRecieveData( Score );
+		m_TwitterMessage		+= OnRequestDecodeRankingReceiveData( Score );
 		m_TwitterMessage		+= App.UI.GetGameMessage( Message.Game_msg.RESULT_SNS_01_MSG );
 		m_TwitterMessage		+= GetClassList( Score );
 		m_TwitterMessage		+= App.UI.GetGameMessage( Message.Game_msg.RESULT_SNS_02_MSG );
@@ -340,7 +340,7 @@ public class GameController : GameControllerBase
 	protected override void OnRequestCreateResultLineMessage()
 	{
 		m_LineMessage			= App.UI.GetGameMessage( Message.Game_msg.RESULT_SNS_00_MSG );
-		m_LineMessage			+= OnRequestDecordRankingRecieveData( Score );
+		m_LineMessage			+= OnRequestDecodeRankingReceiveData( Score );
 		m_LineMessage			+= App.UI.GetGameMessage( Message.Game_msg.RESULT_SNS_01_MSG );
 		m_LineMessage			+= GetClassList( Score );
 		m_LineMessage			+= App.UI.GetGameMessage( Message.Game_msg.RESULT_SNS_02_MSG );
@@ -358,7 +358,7 @@ public class GameController : GameControllerBase
 	protected override void OnRequestCreateResultGooglePlusMessage()
 	{
 		m_GooglePlusMessage		= App.UI.GetGameMessage( Message.Game_msg.RESULT_SNS_00_MSG );
-		m_GooglePlusMessage		+= OnRequestDecordRankingRecieveData( Score );
+		m_GooglePlusMessage		+= OnRequestDecodeRankingReceiveData( Score );
 		m_GooglePlusMessage		+= App.UI.GetGameMessage( Message.Game_msg.RESULT_SNS_01_MSG );
 		m_GooglePlusMessage		+= GetClassList( Score );
 		m_GooglePlusMessage		+= App.UI.GetGameMessage( Message.Game_msg.RESULT_SNS_02_MSG );
@@ -375,7 +375,7 @@ public class GameController : GameControllerBase
 	protected override void OnRequestCreateResultFacebookInfo()
 	{
 		Facebook.Description	= App.UI.GetGameMessage( Message.Game_msg.RESULT_SNS_00_MSG );
-		Facebook.Description	+= OnRequestDecordRankingRecieveData( Score );
+		Facebook.Description	+= OnRequestDecodeRankingReceiveData( Score );
 		Facebook.Description	+= App.UI.GetGameMessage( Message.Game_msg.RESULT_SNS_01_MSG );
 		Facebook.Description	+= GetClassList( Score );
 		Facebook.Description	+= App.UI.GetGameMessage( Message.Game_msg.RESULT_SNS_02_MSG );
@@ -471,14 +471,14 @@ public class GameController : GameControllerBase
 	}
 
 	//! ランキングに登録する為のデータを送信する
-	protected override int OnRequestEncordRankingSendData()
+	protected override int OnRequestEncodeRankingSendData()
 	{
 		return CustomSaveData.save_field.localHighScore;
 	}
 
 	//! ランキングデータを受信する際の桁数選別をするメソッド
 	//! @param[in] data ランキングの他人から受信したデータ
-	protected override string OnRequestDecordRankingRecieveData( int data )
+	protected override string OnRequestDecodeRankingReceiveData( int data )
 	{
 		string unit		= string.Empty;
 		
@@ -1282,7 +1282,7 @@ public class GameController : GameControllerBase
 	/// Hides the sprite and backdrop at once; TutorialBack instead keeps the sprite on for the hide
 	/// clip.
 	/// </summary>
-	public void TutrilalHide()
+	public void TutorialHide()
 	{
 		m_TutorialScript.enabled = false;
 		m_TutorialBack.SetActive( false );
@@ -1381,7 +1381,7 @@ public class GameController : GameControllerBase
 	}
 
 	//! カメラ位置の更新処理
-	public void SetCameraHeight( bool addFlag, float heigth )
+	public void SetCameraHeight( bool addFlag, float height )
 	{
 		Vector3 pos1			= GameCamera.transform.position;
 		Vector3 pos2			= GameUICamera.transform.position;
@@ -1392,11 +1392,11 @@ public class GameController : GameControllerBase
 		
 		if( addFlag == false )
 		{
-			m_CameraHeight		= heigth;
+			m_CameraHeight		= height;
 		}
 		else
 		{
-			m_CameraHeight		+= heigth;
+			m_CameraHeight		+= height;
 		}
 		
 		//　カメラ位置の高さ調整

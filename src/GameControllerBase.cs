@@ -46,8 +46,8 @@ public abstract class GameControllerBase : MonoBehaviour
 	protected abstract void OnRequestClosePauseMenu();
 
 	//! ランキング
-	protected abstract int OnRequestEncordRankingSendData();
-	protected abstract string OnRequestDecordRankingRecieveData( int data );
+	protected abstract int OnRequestEncodeRankingSendData();
+	protected abstract string OnRequestDecodeRankingReceiveData( int data );
 	protected abstract void OnRequestCreateMyHighScore();
 
 	//! ゲーム開始 (タイトルの Start ボタン)
@@ -137,7 +137,7 @@ public abstract class GameControllerBase : MonoBehaviour
 
 		GameController.RankingFlag	= true;
 
-		if( App.Ranking.Send( OnRequestEncordRankingSendData() ) )
+		if( App.Ranking.Send( OnRequestEncodeRankingSendData() ) )
 		{
 			rows	= App.Ranking.GetRanking();
 		}
@@ -153,7 +153,7 @@ public abstract class GameControllerBase : MonoBehaviour
 
 		for( int i = 0; i < rows.Length; i ++ )
 		{
-			lines[ i ]	= rows[ i ].rank + " " + rows[ i ].name + " " + OnRequestDecordRankingRecieveData( int.Parse( rows[ i ].score ) );
+			lines[ i ]	= rows[ i ].rank + " " + rows[ i ].name + " " + OnRequestDecodeRankingReceiveData( int.Parse( rows[ i ].score ) );
 		}
 
 		OnRequestCreateMyHighScore();

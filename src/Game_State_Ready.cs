@@ -79,7 +79,7 @@ private void Update()
     switch (m_State)
     {
         case STATE.MONKEY_COME:         MonkeyCome();           break;          //  怒るさる
-        case STATE.TURTLIAL_SHOW:       TurtlialShow();         break;          //  チュートリアル
+        case STATE.TURTLIAL_SHOW:       ExecTutorialShow();     break;          //  チュートリアル
         case STATE.CAMERA_UP:			ExecCameraUp();			break;			//	カメラアップ
         case STATE.CAMERA_WAIT:         ExecCameraWait();       break;			//  カメラウェイト
         case STATE.CAMERA_DOWN:         ExecCameraDown();       break;			//  カメラ戻り
@@ -100,7 +100,7 @@ private void MonkeyCome()
 
     //  移動
     Owner.MonkeyMoveScript.MonkeyCome();
-    // TutorialShow is called every frame after 0.2 s, not once, until the state changes at 2 s.
+    // Owner.TutorialShow is called every frame after 0.2 s, not once, until the state changes at 2 s.
     if (m_Time > m_MonkeyTiming)
     {
         //  チュートリアル表示
@@ -116,7 +116,7 @@ private void MonkeyCome()
 /*
 *  チュートリアル表示
 */
-private void TurtlialShow()
+private void ExecTutorialShow()
 {
     m_Time += Time.deltaTime;
     Owner.TutorialBack();
@@ -200,7 +200,7 @@ private void ExecCameraDown()
  */
 private void ExecCountDownStart()
 {
-    Owner.TutrilalHide();
+    Owner.TutorialHide();
     Owner.PlayGameBGM(0f, 0);
     Owner.CreateNewAnimal(true);
     // Stays in this state, repeating the calls above every frame, until the owner sets

@@ -48,7 +48,7 @@ public class GooglePlayGameService : Singleton<GooglePlayGameService> {
         native.CallStatic("showAchievements");
     }
 
-    public void UnlockAchievement(string achieve_id,float persentage=100f) {
+    public void UnlockAchievement(string achieve_id,float percentage=100f) {
         if(!this.IsSignedIn()) return;
 		if(native == null) return;
 

@@ -15,14 +15,14 @@ public class Meter : MonoBehaviour {
 
     void Update()
     {
-        MeterLongth(testnum);
+        MeterLength(testnum);
     }
 
     /// <summary>
     /// Eases toward the target by the remaining gap times deltaTime each frame, so it slows as it
     /// nears it.
     /// </summary>
-    void MeterLongth(float num)
+    void MeterLength(float num)
     {
         m_nowpos = gameObject.transform.localPosition;
         m_nowscale = gameObject.transform.localScale;
