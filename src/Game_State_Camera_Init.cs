@@ -34,9 +34,9 @@ public class Game_State_Camera_Init : State<GameController>
 		{
 			this.m_TargetHeight = nowStage.GetHeight();
 		}
-		// Target is the stage height shifted by -313 and +250; a tree at the 313 floor gives
+		// Target is the stage height shifted by -HeightMin and +250; a tree at the HeightMin floor gives
 		// camera height 250.
-		this.m_TargetHeight = this.m_TargetHeight - 313.0f + 250.0f;
+		this.m_TargetHeight = this.m_TargetHeight - StageControll.HeightMin + 250.0f;
 		this.m_Height = 0.0f;
 		this.m_Time = 0.0f;
 		this.m_WaitTime = 0.0f;

@@ -61,9 +61,9 @@ public override void OnEnter()
     {
         m_TargetHeight  = stage.GetHeight();
     }
-    // Stage height shifted down by 63 units (-313 + 250); if there is no stage the target starts
+    // Stage height shifted down by 63 units (-HeightMin + 250); if there is no stage the target starts
     // from the field's previous value, 0 on first entry.
-    m_TargetHeight = m_TargetHeight - 313f + 250f;
+    m_TargetHeight = m_TargetHeight - StageControll.HeightMin + 250f;
 
     m_Height        = 0f;
     m_WaitTime      = 0;

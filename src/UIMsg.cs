@@ -93,7 +93,7 @@ public class UIMsg : Singleton<UIMsg>
 		string target_Id = ((int)iKind).ToString("00_");
 		
 		// Returns null when no child name matches, and the next line then throws.
-		Transform transMsg = System.Linq.Enumerable.FirstOrDefault<Transform>(System.Linq.Enumerable.Where<Transform>(m_Msgs.ToArray(), (Transform trans)=> { return trans.name.Contains(target_Id);}));
+		Transform transMsg = m_Msgs.FirstOrDefault(trans => trans.name.Contains(target_Id));
 
         // Stopping first restarts the animation from the beginning if it was already playing.
         transMsg.animation.Stop();
